@@ -1,0 +1,8 @@
+/// <summary>
+/// The gamepad layouts that InputManager reads.
+/// </summary>
+public enum KeybindProfile
+{
+    Win,
+    Mac
+}
