@@ -37,8 +37,8 @@ public static class Program
         {
             return string.Join("\n", Object.FindObjectsOfType<Transform>().Select(t => $"{t.gameObject.name} {t.position}"));
         }
-        int frames = 1;
-        if (words.Count > 0 && int.TryParse(words[0], out frames))
+        int frames = words.Count > 0 && int.TryParse(words[0], out int n) ? n : 1;
+        if (words.Count > 0 && int.TryParse(words[0], out _))
         {
             words.RemoveAt(0);
         }

@@ -130,7 +130,9 @@ namespace UnityEngine
                 for (int j = i + 1; j < colliders.Count; j++)
                 {
                     Collider a = colliders[i], b = colliders[j];
-                    if (a.gameObject != b.gameObject && (a.GetComponent<Rigidbody>() || b.GetComponent<Rigidbody>()) && Depth(a, b, out _) >= -Epsilon)
+                    // colliders touch; a trigger must overlap
+                    if (a.gameObject != b.gameObject && (a.GetComponent<Rigidbody>() || b.GetComponent<Rigidbody>())
+                        && Depth(a, b, out _) > (a.isTrigger || b.isTrigger ? Epsilon : -Epsilon))
                     {
                         now.Add((a, b));
                     }
