@@ -35,7 +35,7 @@ public static class Program
         var words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries).ToList();
         if (words.FirstOrDefault() == "show")
         {
-            return string.Join("\n", Object.FindObjectsOfType<Transform>().Select(t => $"{t.gameObject.name} {t.position} {t.GetComponent<MeshRenderer>()?.material?.name}"));
+            return string.Join("\n", Object.FindObjectsOfType<Transform>().Select(t => $"{t.gameObject.name} {t.position} {t.GetComponent<MeshRenderer>()?.material?.name}{t.GetComponent<UnityEngine.UI.Image>()?.sprite?.name}"));
         }
         int frames = words.Count > 0 && int.TryParse(words[0], out int n) ? n : 1;
         if (words.Count > 0 && int.TryParse(words[0], out _))

@@ -156,7 +156,7 @@ public static class Scenes
         var kinds = new[] { Radio, Pipe, Scope };
         for (int i = 0; i < 9; i++)
         {
-            var g = Make(kinds[i % 3].Name + " Pickup", 36 + i, 1, -4);
+            var g = Make(kinds[i % 3].Name + " Pickup", 32 + 2 * i, 1, -4);
             Sphere(g, 0.5f, true);
             Floating(g);
             g.AddComponent<RepairablePickup>().type = kinds[i % 3];

@@ -106,7 +106,6 @@ namespace UnityEngine
     {
         public float r, g, b, a;
         public Color(float r, float g, float b, float a = 1f) { this.r = r; this.g = g; this.b = b; this.a = a; }
-        public override string ToString() => $"RGBA({r:F2}, {g:F2}, {b:F2}, {a:F2})";
     }
 
     public static class Mathf
@@ -151,7 +150,6 @@ namespace UnityEngine
     public static class Random
     {
         static System.Random random = new System.Random();
-        public static void InitState(int seed) => random = new System.Random(seed);
         public static int Range(int min, int max) => random.Next(min, max);
         public static float value => (float)random.NextDouble();
     }

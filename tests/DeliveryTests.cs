@@ -12,9 +12,7 @@ public class DeliveryTests
     [Fact]
     public void ANearAnNpcGivesItsItemAndTheThirdDeliveryWins()
     {
-        Program.Start();
-        Player player = Player.Instance;
-        Program.Run("2");
+        Player player = Game.Begin();
         foreach (int n in new[] { 1, 2, 3 })
         {
             Assert.Equal(Npc(n).itemType.PreviewImage, Npc(n).GetComponentInChildren<Image>().sprite);

@@ -6,13 +6,6 @@ using Object = UnityEngine.Object;
 
 public class FightTests
 {
-    static Player Begin()
-    {
-        Program.Start();
-        Program.Run("2");
-        return Player.Instance;
-    }
-
     static Bullet Fire(BulletPool pool, float x, float z, float dx, float dz)
     {
         Bullet bullet = pool.Give();
@@ -26,7 +19,7 @@ public class FightTests
     [Fact]
     public void DashSpeedsUpMakesInvincibleAndWaitsForItsCooldown()
     {
-        Player player = Begin();
+        Player player = Game.Begin();
         Controls controls = player.GetComponent<Controls>();
         float speed = controls.speed;
 
@@ -76,7 +69,7 @@ public class FightTests
     [Fact]
     public void BulletHitsThePlayerWithAnImpactInItsColour()
     {
-        Player player = Begin();
+        Player player = Game.Begin();
         Fire(BulletPool.DefaultPool, 37, 0, 1, 0);
         Program.Run("20");
 
@@ -88,7 +81,7 @@ public class FightTests
     [Fact]
     public void BulletsBounceOffObstaclesWhileBouncesLastThenDie()
     {
-        Begin();
+        Game.Begin();
         Bullet bouncing = Fire(BulletPool.DefaultPool, 38, -14, 0, -1);
         Bullet spent = Fire(BulletPool.DefaultPool, 42, -14, 0, -1);
         spent.numBounces = 0;
@@ -104,7 +97,7 @@ public class FightTests
     [Fact]
     public void BulletsOutOfSightGoBackWithoutAnImpact()
     {
-        Begin();
+        Game.Begin();
         Bullet bullet = Fire(BulletPool.DefaultPool, 60, 8, 1, 0);
         Program.Run("60");
 
@@ -115,7 +108,7 @@ public class FightTests
     [Fact]
     public void SplitBulletsSplitAfterTheFuseAndWeaveBulletsWeave()
     {
-        Begin();
+        Game.Begin();
         var split = GameObject.Find("SplitPool").GetComponent<BulletPool>();
         Bullet bullet = Fire(split, 40, 6, 1, 0);
         Bullet weave = Fire(GameObject.Find("WeavePool").GetComponent<BulletPool>(), 40, 8, 1, 0);
@@ -138,7 +131,7 @@ public class FightTests
     [Fact]
     public void HitsLowerTheHealthBarAndNoHealthEndsTheGame()
     {
-        Player player = Begin();
+        Player player = Game.Begin();
         player.Damage(3);
         Program.Run("");
         Assert.Equal(140, ((RectTransform)GameObject.Find("Red").transform).sizeDelta.x, 3);

@@ -7,13 +7,6 @@ using Object = UnityEngine.Object;
 
 public class InventoryTests
 {
-    static Player Begin()
-    {
-        Program.Start();
-        Program.Run("2");
-        return Player.Instance;
-    }
-
     static GameObject ResourceAt(float x) => Object.FindObjectsOfType<Resource>().Single(r => r.transform.position.x == x).gameObject;
 
     // walks onto the Pipe pickup at (40, -4)
@@ -26,7 +19,7 @@ public class InventoryTests
     [Fact]
     public void WalkingIntoResourcesGathersThemAndPooledOnesGoBack()
     {
-        Player player = Begin();
+        Player player = Game.Begin();
         GameObject scrap = ResourceAt(40), wire = ResourceAt(39);
 
         Program.Run("40 Vertical=1");
@@ -41,7 +34,7 @@ public class InventoryTests
     [Fact]
     public void PickedUpItemsFillTheMenuThatYOpensAndBCloses()
     {
-        Begin();
+        Game.Begin();
         Assert.Contains("menu closed", Program.Run("MacY"));
         CraftableItemSelector pipe = PickUpPipe();
         Assert.DoesNotContain(Object.FindObjectsOfType<RepairablePickup>(), p => p.transform.position.x == 40);
@@ -55,7 +48,7 @@ public class InventoryTests
         Program.Run("MacY");
         Assert.Contains("menu closed", Program.Run("MacB"));
 
-        Program.Run("10 Horizontal=-1");
+        Program.Run("25 Horizontal=-1");
         Program.Run("MacY");
         var radio = Object.FindObjectsOfType<CraftableItemSelector>().Single(c => c.ThisRepairable == Scenes.Radio);
         UnityEngine.EventSystems.EventSystem.current.SetSelectedGameObject(radio.gameObject);
@@ -72,7 +65,7 @@ public class InventoryTests
     [Fact]
     public void XUsesTheSelectedItemForHealthOnlyWithItsResources()
     {
-        Player player = Begin();
+        Player player = Game.Begin();
         CraftableItemSelector pipe = PickUpPipe();
         player.Damage(5);
         player.resources[Scenes.Scrap] = 1;

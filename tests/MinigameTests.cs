@@ -10,8 +10,7 @@ public class MinigameTests
     // opens a minigame scene beside the game, as a build does
     static Transform Open(string scene, string piece)
     {
-        Program.Start();
-        Program.Run("2");
+        Game.Begin();
         UIManager.Instance.Minigames.OnStartRepair(new[] { Scenes.Radio, Scenes.Pipe, Scenes.Scope }.Single(r => r.MinigameScene == scene), won => { });
         Program.Run("");
         return GameObject.Find(piece).transform;

@@ -41,8 +41,7 @@ public class SmallPartsTests
     [Fact]
     public void AnEnemyOutOfHealthIsDestroyedAndItsFoeFindsAnother()
     {
-        Program.Start();
-        Program.Run("2");
+        Game.Begin();
         Transform red = GameObject.Find("Red Soldier 1").transform, other = GameObject.Find("Blue Soldier 2").transform;
         Soldier blue = GameObject.Find("Blue Soldier 1").GetComponent<Soldier>();
 

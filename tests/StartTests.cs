@@ -3,15 +3,25 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
+static class Game
+{
+    // starts the main scene and runs until the UI scene has started
+    public static Player Begin()
+    {
+        Program.Start();
+        Program.Run("2");
+        return Player.Instance;
+    }
+}
+
 public class StartTests
 {
     [Fact]
     public void MainSceneLoadsTheUIWithFullHealth()
     {
-        Program.Start();
-        string status = Program.Run("2");
+        Game.Begin();
 
-        Assert.Contains("scenes Main,UI", status);
+        Assert.Contains("scenes Main,UI", Program.Status());
         Assert.Equal(Player.Instance.MaxHealth, Player.Instance.health);
         var red = (RectTransform)GameObject.Find("Red").transform;
         Assert.Equal(200, red.sizeDelta.x);
@@ -20,8 +30,7 @@ public class StartTests
     [Fact]
     public void AxesMoveThePlayerAndTheCameraFollows()
     {
-        Program.Start();
-        Program.Run("2");
+        Game.Begin();
         Transform player = Player.Instance.transform, camera = Camera.main.transform;
         float cameraX = camera.position.x;
 
