@@ -16,7 +16,7 @@ public static class Program
     public static void Main()
     {
         Start();
-        Console.WriteLine(Status());
+        Console.WriteLine(Run(""));
         for (string line; (line = Console.ReadLine()) != null; )
         {
             Console.WriteLine(Run(line));
