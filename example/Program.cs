@@ -37,9 +37,10 @@ public static class Program
         {
             return string.Join("\n", Object.FindObjectsOfType<Transform>().Select(t => $"{t.gameObject.name} {t.position} {t.GetComponent<MeshRenderer>()?.material?.name}{t.GetComponent<UnityEngine.UI.Image>()?.sprite?.name}"));
         }
-        int frames = words.Count > 0 && int.TryParse(words[0], out int n) ? n : 1;
-        if (words.Count > 0 && int.TryParse(words[0], out _))
+        int frames = 1;
+        if (words.Count > 0 && int.TryParse(words[0], out int n))
         {
+            frames = n;
             words.RemoveAt(0);
         }
         var held = new System.Collections.Generic.Dictionary<string, float>();

@@ -125,13 +125,14 @@ namespace UnityEngine
 
             // a pair raises messages only when one of its objects has a Rigidbody
             var now = new HashSet<(Collider, Collider)>();
+            var hasBody = colliders.Select(c => (bool)c.GetComponent<Rigidbody>()).ToList();
             for (int i = 0; i < colliders.Count; i++)
             {
                 for (int j = i + 1; j < colliders.Count; j++)
                 {
                     Collider a = colliders[i], b = colliders[j];
                     // colliders touch; a trigger must overlap
-                    if (a.gameObject != b.gameObject && (a.GetComponent<Rigidbody>() || b.GetComponent<Rigidbody>())
+                    if (a.gameObject != b.gameObject && (hasBody[i] || hasBody[j])
                         && Depth(a, b, out _) > (a.isTrigger || b.isTrigger ? Epsilon : -Epsilon))
                     {
                         now.Add((a, b));
