@@ -272,13 +272,13 @@ public static class Scenes
         Make("Minigame").AddComponent<Minigame>();
         string[] names = { "Blue", "Green", "Red", "Yellow" };
         Material[] colours = { Colour("Blue", 0, 0, 1), Colour("Green", 0, 1, 0), Colour("Red", 1, 0, 0), Colour("Yellow", 1, 1, 0) };
+        var pins = Make("PinManager").AddComponent<PinManager>();
         Pin[] top = new Pin[4], bottom = new Pin[4];
         for (int i = 0; i < 4; i++)
         {
             top[i] = WiringPin("Top Pin " + i, -3 + 2 * i, -27, true);
             bottom[i] = WiringPin("Bottom Pin " + i, -3 + 2 * i, -33, false);
         }
-        var pins = Make("PinManager").AddComponent<PinManager>();
         pins.colors = colours;
         pins.colorNames = names;
         pins.topPins = top;

@@ -120,7 +120,7 @@ namespace UnityEngine
 
     public class MonoBehaviour : Behaviour
     {
-        internal bool started;
+        internal bool awake, started;
     }
 
     public class ScriptableObject : Object
@@ -268,6 +268,11 @@ namespace UnityEngine
 
         internal static void Enable(Component c, bool on)
         {
+            if (on && c is MonoBehaviour m && !m.awake)
+            {
+                m.awake = true; // once, when first active, even if disabled
+                Send(m, "Awake", true);
+            }
             if (c is Behaviour b && b.enabled) Send(b, on ? "OnEnable" : "OnDisable", true);
         }
 

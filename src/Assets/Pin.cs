@@ -9,8 +9,8 @@ public class Pin : MonoBehaviour
     [HideInInspector]
     public MeshRenderer mr;
 
-    // Start is called before the first frame update
-    void Start()
+    // Awake is called before any Start, so PinManager can color the pin
+    void Awake()
     {
         mr = gameObject.GetComponent<MeshRenderer>();
     }
