@@ -34,6 +34,21 @@ public class DeliveryTests
     }
 
     [Fact]
+    public void AwayFromAnNpcNothingIsGivenWhileSomethingElseIsNearIt()
+    {
+        Player player = Game.Begin();
+        NPC npc = Npc(1);
+        player.repairedItems[npc.itemType] = 1;
+        var crate = new GameObject("Crate");
+        crate.AddComponent<BoxCollider>();
+        crate.AddComponent<Rigidbody>().isKinematic = true;
+        crate.transform.position = npc.transform.position + new Vector3(1, 1, 0);
+        Program.Run("");
+        Program.Run("MacA");
+        Assert.Equal((0, 1), (player.score, player.repairedItems[npc.itemType]));
+    }
+
+    [Fact]
     public void NearAnNpcWithoutItsItemNothingIsGiven()
     {
         Program.Start();

@@ -46,6 +46,7 @@ public class NPC : MonoBehaviour
     }
     private void OnTriggerStay(Collider other)
     {
+        if (other.gameObject != Player.Instance.gameObject) return; // only the player is handed items
         Player P = Player.Instance;
         if (!Given && (P.ClosestNPC == null || (Vector3.Distance(transform.position, P.transform.position) < Vector3.Distance(P.ClosestNPC.transform.position, P.transform.position))))
         {
