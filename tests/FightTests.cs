@@ -39,7 +39,7 @@ public class FightTests
         Assert.Equal(player.MaxHealth - 1, player.health);
 
         Program.Run("200");
-        Program.Run("MacB");
+        Program.Run("2 MacB");
         Assert.Equal(speed * controls.dashFactor, controls.speed);
     }
 

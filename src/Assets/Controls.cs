@@ -20,6 +20,7 @@ public class Controls : MonoBehaviour {
     private float dashTime;
     private float dashDurationTime;
     private float dashEffectTime;
+    private bool dashPressed; // key-down only holds for the frame, so Update keeps it for the next physics step
 
     Animator _Animator; // Used for Animation
 
@@ -27,6 +28,10 @@ public class Controls : MonoBehaviour {
         _Agent = GetComponent<NavMeshAgent>();
 		dashPool = GameObject.Find("DashPool").GetComponent<EffectPool>();
         _Animator = GetComponent<Animator>(); // Used for Animation
+    }
+
+    void Update() {
+        dashPressed |= Input.GetKeyDown(KeyCode.LeftShift) || Input.GetKeyDown(KeyCode.RightShift) || InputManager.GetB();
     }
 
     void FixedUpdate() {
@@ -49,7 +54,7 @@ public class Controls : MonoBehaviour {
 		// apply cooldown
 		if (dashTime > 0) {
 			dashTime = Mathf.Max(0, dashTime - Time.deltaTime);
-		} else if (Input.GetKeyDown(KeyCode.LeftShift) || Input.GetKeyDown(KeyCode.RightShift) || InputManager.GetB()) {
+		} else if (dashPressed) {
 			if (dashSound) {
 				dashSound.Play();
 			}
@@ -60,6 +65,7 @@ public class Controls : MonoBehaviour {
 
 			Player.Instance.Invincible();
         }
+        dashPressed = false;
 
 		// Get direction from inputs
 		Vector3 direction = new Vector3(Input.GetAxis("Horizontal"), 0, Input.GetAxis("Vertical"));
