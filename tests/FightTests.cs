@@ -79,6 +79,22 @@ public class FightTests
     }
 
     [Fact]
+    public void ABulletThatHitsThePlayerAndAWallTogetherGoesBackToItsPoolOnce()
+    {
+        Player player = Game.Begin();
+        player.transform.position = new Vector3(40, 0, -21);
+        Bullet bullet = Fire(BulletPool.DefaultPool, 34.93f, -16.93f, 0.7071f, -0.7071f);
+        bullet.numBounces = 0;
+        Program.Run("35");
+        Assert.False(bullet.gameObject.activeSelf);
+
+        var handedOut = new List<Bullet>();
+        try { while (true) handedOut.Add(BulletPool.DefaultPool.Give()); }
+        catch (System.InvalidOperationException) { }
+        Assert.Single(handedOut, b => b == bullet);
+    }
+
+    [Fact]
     public void BulletsBounceOffObstaclesWhileBouncesLastThenDie()
     {
         Game.Begin();
@@ -92,6 +108,14 @@ public class FightTests
         Assert.Equal(0, bouncing.numBounces);
         Assert.False(spent.gameObject.activeSelf);
         Assert.NotEmpty(ImpactsNear(new Vector3(42, 1.53f, -21.2f)));
+
+        // out of sight it goes back; shot again from beside the wall, it has its bounce and a moment before it can hit
+        Program.Run("230");
+        Assert.False(bouncing.gameObject.activeSelf);
+        Bullet again;
+        while ((again = Fire(BulletPool.DefaultPool, 38, -21.45f, 0, 1)) != bouncing) BulletPool.DefaultPool.Take(again);
+        Program.Run("5");
+        Assert.Equal((true, 1), (again.gameObject.activeSelf && again.direction.z > 0.99f, again.numBounces));
     }
 
     [Fact]
@@ -126,6 +150,12 @@ public class FightTests
             }
         }
         Assert.True(sides.Max() > 8.5f && sides.Min() < 7.5f);
+
+        // shot again from the pool, it has its whole fuse
+        Bullet again;
+        while ((again = Fire(split, 40, 6, 1, 0)) != bullet) split.Take(again);
+        Program.Run("30");
+        Assert.False(again.gameObject.activeSelf);
     }
 
     [Fact]

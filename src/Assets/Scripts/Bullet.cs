@@ -16,6 +16,7 @@ public class Bullet : MonoBehaviour
     public float speed;
     MeshRenderer mr;
     public int numBounces;
+    int startBounces; // bounces that each shot starts with
     public int damageAmount = 1;
 
     public bool bigBoom;
@@ -37,6 +38,7 @@ public class Bullet : MonoBehaviour
     public void Setup(BulletPool newPool)
     {
         pool = newPool;
+        startBounces = numBounces;
     }
 
     // Update is called once per frame
@@ -58,6 +60,7 @@ public class Bullet : MonoBehaviour
         if (!mr.isVisible)
         {
             Die(false);
+            return;
         }
 
         RaycastHit[] hits = Physics.SphereCastAll(transform.position, 0.33f, direction, speed * Time.deltaTime);
@@ -70,6 +73,7 @@ public class Bullet : MonoBehaviour
             {
                 col.gameObject.GetComponent<Player>().Damage(damageAmount);
                 Die();
+                return;
             }
             else if (col.gameObject != parent && noImpactTime <= 0.0f)
             {
@@ -83,6 +87,7 @@ public class Bullet : MonoBehaviour
                     else
                     {
                         this.Die();
+                        return;
                     }
                 }
             }
@@ -114,6 +119,8 @@ public class Bullet : MonoBehaviour
     public void Reset(Vector3 newPosition, Vector3 newDirection, GameObject newParent)
     {
         parent = newParent;
+        numBounces = startBounces;
+        noImpactTime = 0.5f;
         transform.position = newPosition;
         direction = new Vector3(newDirection.x, 0.0f, newDirection.z);
         UpdateDirection();

@@ -7,10 +7,23 @@ public class Split : MonoBehaviour
 
     // Bullet upgrade variables
     public float fuseTime;
+    float startFuseTime; // fuse that each shot starts with
     public int numBullets;
     [Range(0.0f, 360.0f)]
     public float spread;
     public bool backwards;
+
+    // Awake is called when the bullet is made
+    void Awake()
+    {
+        startFuseTime = fuseTime;
+    }
+
+    // each shot from the pool starts with a full fuse
+    void OnEnable()
+    {
+        fuseTime = startFuseTime;
+    }
 
     // Start is called before the first frame update
     void Start()
