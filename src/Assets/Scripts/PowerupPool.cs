@@ -26,14 +26,14 @@ public class PowerupPool : MonoBehaviour
 
     public Powerup Give()
     {
-        var bul = powerups.Dequeue();
-        bul.gameObject.SetActive(true);
-        return bul;
+        var powerup = powerups.Dequeue();
+        powerup.gameObject.SetActive(true);
+        return powerup;
     }
 
-    public void Take(Powerup newBullet)
+    public void Take(Powerup newPowerup)
     {
-        newBullet.gameObject.SetActive(false);
-        powerups.Enqueue(newBullet);
+        newPowerup.gameObject.SetActive(false);
+        powerups.Enqueue(newPowerup);
     }
 }
