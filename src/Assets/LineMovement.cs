@@ -53,8 +53,8 @@ public class LineMovement : MonoBehaviour {
                 }
             }
         }
-        Vector3 values = (new Vector3(xSpeed, 0.0f, zSpeed).normalized) * speed;
-        transform.position += values * Time.deltaTime;
+        Vector3 velocity = (new Vector3(xSpeed, 0.0f, zSpeed).normalized) * speed;
+        transform.position += velocity * Time.deltaTime;
     }
 
     void CheckMovement(float deltaTime) {

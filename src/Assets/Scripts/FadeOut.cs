@@ -4,12 +4,12 @@ public class FadeOut : MonoBehaviour
 {
     bool fadeIn = true;
     public float fadeRate;
-    CanvasGroup G;
+    CanvasGroup canvasGroup;
     float alpha = 1.0f;
     // Start is called before the first frame update
     void Start()
     {
-        G = GetComponent<CanvasGroup>();
+        canvasGroup = GetComponent<CanvasGroup>();
     }
 
     // Update is called once per frame
@@ -20,7 +20,7 @@ public class FadeOut : MonoBehaviour
             if (alpha < 1)
             {
                 alpha = Mathf.Min(1, alpha + (fadeRate * Time.deltaTime));
-                G.alpha = alpha;
+                canvasGroup.alpha = alpha;
             }
         }
         else
@@ -28,7 +28,7 @@ public class FadeOut : MonoBehaviour
             if (alpha > 0)
             {
                 alpha = Mathf.Max(0, alpha - (fadeRate * Time.deltaTime));
-                G.alpha = alpha;
+                canvasGroup.alpha = alpha;
             }
         }
     }

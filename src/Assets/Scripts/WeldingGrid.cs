@@ -39,16 +39,16 @@ public class WeldingGrid : MonoBehaviour
             alt = true;
         }
         //For every one of the 10 spaces in the grid
-        for (int i2 = 0; i2 < 10; i2++)
+        for (int i = 0; i < 10; i++)
         {
-            for (int j2 = 0; j2 < 10; j2++)
+            for (int j = 0; j < 10; j++)
             {
                 //Create a block object
-                var temp = Instantiate(blockObject);
+                var block = Instantiate(blockObject);
                 //Position it in the world using the -4.5 to 4.5 coordinate system 
-                temp.transform.position = new Vector3(-4.5f + i2, 0, -4.5f + j2);
+                block.transform.position = new Vector3(-4.5f + i, 0, -4.5f + j);
                 //Add it to the grid object so we can access them later to check if a path has been carved through it
-                grid[i2, j2] = temp;
+                grid[i, j] = block;
             }
         }
 
@@ -95,11 +95,11 @@ public class WeldingGrid : MonoBehaviour
     public void Recycle()
     {
         //Destroy everything because we're going to make a new grid
-        for (int i2 = 0; i2 < 10; i2++)
+        for (int i = 0; i < 10; i++)
         {
-            for (int j2 = 0; j2 < 10; j2++)
+            for (int j = 0; j < 10; j++)
             {
-                Destroy(grid[i2, j2]);
+                Destroy(grid[i, j]);
             }
         }
         Destroy(gameObject);

@@ -4,11 +4,11 @@ public class HealthBar : MonoBehaviour
 {
     [SerializeField]
     RectTransform _RedPart;
-    Vector2 itlSize;
+    Vector2 initialSize;
     // Start is called before the first frame update
     void Start()
     {
-        itlSize = _RedPart.sizeDelta;
+        initialSize = _RedPart.sizeDelta;
     }
 
     // Update is called once per frame
@@ -16,10 +16,10 @@ public class HealthBar : MonoBehaviour
     {
         Player p = Player.Instance;
 
-        float currHealth = (float)p.health/p.MaxHealth;
+        float healthFraction = (float)p.health/p.MaxHealth;
 
         Vector2 hSize = _RedPart.sizeDelta;
-        hSize.x = itlSize.x * currHealth;
+        hSize.x = initialSize.x * healthFraction;
         _RedPart.sizeDelta = hSize;
     }
 }
